@@ -94,8 +94,9 @@ namespace Loc_Email.Tests
 		List<string> Choose(string dialog, string path, string button)
 		{
 			// The folder holds no pictures: Mono's dialog can hang closing while it draws them.
-			((FileDialog)Field(dialog)).InitialDirectory = Dir;
-			((FileDialog)Field(dialog)).FileName = path;
+			FileDialog fileDialog = (FileDialog)Field(dialog);
+			fileDialog.InitialDirectory = Dir;
+			fileDialog.FileName = path;
 			return Answer(Get<Button>(button).PerformClick);
 		}
 
