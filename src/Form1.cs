@@ -435,14 +435,14 @@ namespace Loc_Email
 					tb_path.Text = openFileDialog1.FileName;
 					string a = tb_path.Text;
 					FileInfo fileinfo = new FileInfo(a);
-					if (fileinfo.Extension == ".txt")
+					if (fileinfo.Extension.ToLower() == ".txt")
 					{
 						tb_dulieu.Text = File.ReadAllText(openFileDialog1.FileName);
 						
 
 
 					}
-					else if (fileinfo.Extension == ".doc" || fileinfo.Extension == ".docx")
+					else if (fileinfo.Extension.ToLower() == ".doc" || fileinfo.Extension.ToLower() == ".docx")
 					{
 						try
 						{
@@ -480,7 +480,7 @@ namespace Loc_Email
 					else
 					{
 						string cn = string.Empty;
-						switch (fileinfo.Extension)
+						switch (fileinfo.Extension.ToLower())
 						{
 							case ".xls":
 								// HDR=Yes makes the first sheet row a header, so it is not
@@ -491,9 +491,9 @@ namespace Loc_Email
 								cn = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\";", a);
 								break;
 						}
-						// Any extension other than .txt, .doc, .docx, .xls or .xlsx leaves cn
-						// empty. Opening the connection then throws, and the outer catch reports
-						// it.
+						// Any extension other than .txt, .doc, .docx, .xls or .xlsx (in any letter
+						// case) leaves cn empty. Opening the connection then throws, and the outer
+						// catch reports it.
 						System.Data.OleDb.OleDbConnection ObjCon = new System.Data.OleDb.OleDbConnection(cn);
 						// Only the sheet named Sheet1 is read.
 						System.Data.OleDb.OleDbDataAdapter ObjDA = new System.Data.OleDb.OleDbDataAdapter("Select*from[Sheet1$]", ObjCon);
@@ -825,14 +825,14 @@ namespace Loc_Email
 				{
 					string a = tb_path.Text;
 					FileInfo fileinfo = new FileInfo(a);
-					if (fileinfo.Extension == ".txt")
+					if (fileinfo.Extension.ToLower() == ".txt")
 					{
 						tb_dulieu.Text = File.ReadAllText(a);
 
 					}
 					else
 					{
-						if (fileinfo.Extension == ".doc" || fileinfo.Extension == ".docx")
+						if (fileinfo.Extension.ToLower() == ".doc" || fileinfo.Extension.ToLower() == ".docx")
 						{
 							try
 							{
@@ -868,7 +868,7 @@ namespace Loc_Email
 						else
 						{
 							string cn = string.Empty;
-							switch (fileinfo.Extension)
+							switch (fileinfo.Extension.ToLower())
 							{
 								case ".xls":
 									cn = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1\";", a);

@@ -154,6 +154,11 @@ namespace Loc_Email.Tests
 			Assert.Equal(path, Get<TextBox>("tb_path").Text);
 			Filter(null);
 			Assert.Equal(new[] { "an@gmail.com", "binh@yahoo.com" }, Listed());
+
+			// An extension in capitals names the same kind of file.
+			string upper = Write("MAIL.TXT", "an@gmail.com\n");
+			Assert.Equal(new[] { ": Dữ liệu có: 2 dòng" }, Drop(upper));
+			Assert.Equal(new[] { ": Dữ liệu có: 2 dòng" }, Choose("openFileDialog1", upper, "bt_Path"));
 		}
 
 		[Fact]
