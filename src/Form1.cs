@@ -561,8 +561,8 @@ namespace Loc_Email
 
 			try
 			{
-				string st; // biến lưu tạm chuỗi cần tách
-				st = tb_dulieu.Text.ToString();
+				string st = null; // biến lưu tạm chuỗi cần tách
+				tb_dulieu.Invoke(new MethodInvoker(delegate { st = tb_dulieu.Text.ToString(); }));
 
 				// The local part allows letters, digits, _, - and dot. The domain is either a
 				// bracketed first three IPv4 octets or dot-terminated labels. It ends in 2 to 4
@@ -577,7 +577,7 @@ namespace Loc_Email
 
 				System.Collections.ArrayList alm = new System.Collections.ArrayList();
 				// The text is trimmed first, so whitespace-only input counts as no data.
-				int tsl = tb_dulieu.Text.Trim().ToString().Length;
+				int tsl = st.Trim().ToString().Length;
 
 				if (tsl <= 0)
 				{
