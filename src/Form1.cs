@@ -820,7 +820,9 @@ namespace Loc_Email
 				string[] files = (string[])e.Data.GetData(DataFormats.FileDrop, false);
 				foreach (string file in files)
 				{
+					// Only the first dropped file is loaded.
 					tb_path.AppendText(file);
+					break;
 				}
 				{
 					string a = tb_path.Text;
