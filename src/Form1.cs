@@ -444,11 +444,12 @@ namespace Loc_Email
 					}
 					else if (fileinfo.Extension.ToLower() == ".doc" || fileinfo.Extension.ToLower() == ".docx")
 					{
+						Microsoft.Office.Interop.Word._Application oWord = null;
+						object oMissing = System.Reflection.Missing.Value;
 						try
 						{
-							Microsoft.Office.Interop.Word._Application oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
+							oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-							object oMissing = System.Reflection.Missing.Value;
 							object oEndOfDoc = a;
 							object oaa = (object)false;
 							// The third argument is ReadOnly, passed as false. The remaining
@@ -468,12 +469,17 @@ namespace Loc_Email
 							tb_dulieu.Text = data.GetData(DataFormats.UnicodeText).ToString();
 
 							oDoc.Close(ref oMissing, ref oMissing, ref oMissing);
-							oWord.Quit(ref oMissing, ref oMissing, ref oMissing);
 
 						}
 						catch (Exception err)
 						{
 							MessageBox.Show(err.ToString());
+						}
+						finally
+						{
+							// Word is quit even when opening or copying fails, so it is not left running.
+							if (oWord != null)
+								oWord.Quit(ref oMissing, ref oMissing, ref oMissing);
 						}
 
 					}
@@ -836,11 +842,12 @@ namespace Loc_Email
 					{
 						if (fileinfo.Extension.ToLower() == ".doc" || fileinfo.Extension.ToLower() == ".docx")
 						{
+							Microsoft.Office.Interop.Word._Application oWord = null;
+							object oMissing = System.Reflection.Missing.Value;
 							try
 							{
-								Microsoft.Office.Interop.Word._Application oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
+								oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-								object oMissing = System.Reflection.Missing.Value;
 								object oEndOfDoc = a;
 								object oaa = (object)false;
 								Microsoft.Office.Interop.Word._Document oDoc = oWord.Documents.Open(
@@ -858,11 +865,16 @@ namespace Loc_Email
 								System.Drawing.Image image = (System.Drawing.Image)data.GetData(DataFormats.Bitmap);
 
 								oDoc.Close(ref oMissing, ref oMissing, ref oMissing);
-								oWord.Quit(ref oMissing, ref oMissing, ref oMissing);
 							}
 							catch (Exception err)
 							{
 								MessageBox.Show(err.ToString());
+							}
+							finally
+							{
+								// Word is quit even when opening or copying fails, so it is not left running.
+								if (oWord != null)
+									oWord.Quit(ref oMissing, ref oMissing, ref oMissing);
 							}
 
 
