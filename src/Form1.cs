@@ -505,7 +505,14 @@ namespace Loc_Email
 						System.Data.OleDb.OleDbDataAdapter ObjDA = new System.Data.OleDb.OleDbDataAdapter("Select*from[Sheet1$]", ObjCon);
 						ObjCon.Open();
 						System.Data.DataSet ds = new System.Data.DataSet();
-						ObjDA.Fill(ds);
+						try
+						{
+							ObjDA.Fill(ds);
+						}
+						finally
+						{
+							ObjCon.Close();
+						}
 
 						foreach (DataRow dr in ds.Tables[0].Rows)
 						{
@@ -513,7 +520,6 @@ namespace Loc_Email
 							// whatever text the box already holds.
 							tb_dulieu.AppendText(dr[0].ToString() + "\n");
 						}
-						ObjCon.Close();
 					}
 					{
 						Regex regex2 = new Regex("\n", RegexOptions.Multiline);
@@ -895,13 +901,19 @@ namespace Loc_Email
 							System.Data.OleDb.OleDbDataAdapter ObjDA = new System.Data.OleDb.OleDbDataAdapter("Select*from[Sheet1$]", ObjCon);
 							ObjCon.Open();
 							System.Data.DataSet ds = new System.Data.DataSet();
-							ObjDA.Fill(ds);
+							try
+							{
+								ObjDA.Fill(ds);
+							}
+							finally
+							{
+								ObjCon.Close();
+							}
 
 							foreach (DataRow dr in ds.Tables[0].Rows)
 							{
 								tb_dulieu.AppendText(dr[0].ToString() + "\n");
 							}
-							ObjCon.Close();
 						}
 
 					}
