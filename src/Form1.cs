@@ -514,10 +514,11 @@ namespace Loc_Email
 							ObjCon.Close();
 						}
 
+						// The rows replace the text the box held, as a .txt or Word file does.
+						tb_dulieu.ResetText();
 						foreach (DataRow dr in ds.Tables[0].Rows)
 						{
-							// Only the first column of each row is used. Rows are appended after
-							// whatever text the box already holds.
+							// Only the first column of each row is used.
 							tb_dulieu.AppendText(dr[0].ToString() + "\n");
 						}
 					}
@@ -910,6 +911,7 @@ namespace Loc_Email
 								ObjCon.Close();
 							}
 
+							tb_dulieu.ResetText();
 							foreach (DataRow dr in ds.Tables[0].Rows)
 							{
 								tb_dulieu.AppendText(dr[0].ToString() + "\n");
