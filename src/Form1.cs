@@ -722,6 +722,8 @@ namespace Loc_Email
 		private void bt_LOC_Click(object sender, System.EventArgs e)
 		{
 			lbx_ketqua.Items.Clear();
+			// A run that lists nothing leaves nothing to save.
+			lastlist = new System.Collections.ArrayList();
 			thread_loc = new System.Threading.Thread(new System.Threading.ThreadStart(LOC_run));
 			thread_loc.Start();
 			// The progress maximum is the line count from the last load, not the number of

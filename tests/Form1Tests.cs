@@ -170,6 +170,14 @@ namespace Loc_Email.Tests
 			File.Delete(path);
 			Choose("saveFileDialog1", path, "bt_xuatfile");
 			Assert.Equal(new[] { "b@yahoo.com", "c@foo.org", "a@gmail.com" }, File.ReadAllLines(path));
+
+			// A run that finds no address leaves nothing of the run before it to save.
+			Filter(null);
+			Get<TextBox>("tb_dulieu").Text = "không có địa chỉ";
+			Filter(null);
+			File.Delete(path);
+			Choose("saveFileDialog1", path, "bt_xuatfile");
+			Assert.Empty(File.ReadAllLines(path));
 		}
 
 		[Fact]
