@@ -450,12 +450,12 @@ namespace Loc_Email
 						{
 							oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-							object oEndOfDoc = a;
-							object oaa = (object)false;
+							object oFileName = a;
+							object oReadOnly = false;
 							// The third argument is ReadOnly, passed as false. The remaining
 							// optional arguments are passed as Missing.
 							Microsoft.Office.Interop.Word._Document oDoc = oWord.Documents.Open(
-								ref oEndOfDoc, ref oMissing, ref oaa, ref oMissing, ref oMissing, ref oMissing,
+								ref oFileName, ref oMissing, ref oReadOnly, ref oMissing, ref oMissing, ref oMissing,
 								ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
 								ref oMissing, ref oMissing, ref oMissing, ref oMissing);
 
@@ -857,10 +857,10 @@ namespace Loc_Email
 							{
 								oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-								object oEndOfDoc = a;
-								object oaa = (object)false;
+								object oFileName = a;
+								object oReadOnly = false;
 								Microsoft.Office.Interop.Word._Document oDoc = oWord.Documents.Open(
-									ref oEndOfDoc, ref oMissing, ref oaa, ref oMissing, ref oMissing, ref oMissing,
+									ref oFileName, ref oMissing, ref oReadOnly, ref oMissing, ref oMissing, ref oMissing,
 									ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
 									ref oMissing, ref oMissing, ref oMissing, ref oMissing);
 
