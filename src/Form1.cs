@@ -433,8 +433,8 @@ namespace Loc_Email
 				if (openFileDialog1.ShowDialog() == DialogResult.OK)
 				{
 					tb_path.Text = openFileDialog1.FileName;
-					string a = tb_path.Text;
-					FileInfo fileinfo = new FileInfo(a);
+					string path = tb_path.Text;
+					FileInfo fileinfo = new FileInfo(path);
 					if (fileinfo.Extension.ToLower() == ".txt")
 					{
 						tb_dulieu.Text = File.ReadAllText(openFileDialog1.FileName);
@@ -450,7 +450,7 @@ namespace Loc_Email
 						{
 							oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-							object oFileName = a;
+							object oFileName = path;
 							object oReadOnly = false;
 							// The third argument is ReadOnly, passed as false. The remaining
 							// optional arguments are passed as Missing.
@@ -491,10 +491,10 @@ namespace Loc_Email
 							case ".xls":
 								// HDR=Yes makes the first sheet row a header, so it is not
 								// returned as data. IMEX=1 reads mixed-type columns as text.
-								cn = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1\";", a);
+								cn = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1\";", path);
 								break;
 							case ".xlsx":
-								cn = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\";", a);
+								cn = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\";", path);
 								break;
 						}
 						// Any extension other than .txt, .doc, .docx, .xls or .xlsx (in any letter
@@ -840,11 +840,11 @@ namespace Loc_Email
 					break;
 				}
 				{
-					string a = tb_path.Text;
-					FileInfo fileinfo = new FileInfo(a);
+					string path = tb_path.Text;
+					FileInfo fileinfo = new FileInfo(path);
 					if (fileinfo.Extension.ToLower() == ".txt")
 					{
-						tb_dulieu.Text = File.ReadAllText(a);
+						tb_dulieu.Text = File.ReadAllText(path);
 
 					}
 					else
@@ -857,7 +857,7 @@ namespace Loc_Email
 							{
 								oWord = new Microsoft.Office.Interop.Word.ApplicationClass();
 
-								object oFileName = a;
+								object oFileName = path;
 								object oReadOnly = false;
 								Microsoft.Office.Interop.Word._Document oDoc = oWord.Documents.Open(
 									ref oFileName, ref oMissing, ref oReadOnly, ref oMissing, ref oMissing, ref oMissing,
@@ -894,10 +894,10 @@ namespace Loc_Email
 							switch (fileinfo.Extension.ToLower())
 							{
 								case ".xls":
-									cn = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1\";", a);
+									cn = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1\";", path);
 									break;
 								case ".xlsx":
-									cn = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\";", a);
+									cn = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Extended Properties=\"Excel 12.0 Xml;HDR=YES;IMEX=1\";", path);
 									break;
 							}
 							System.Data.OleDb.OleDbConnection ObjCon = new System.Data.OleDb.OleDbConnection(cn);
