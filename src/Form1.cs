@@ -575,7 +575,7 @@ namespace Loc_Email
 			try
 			{
 				string st = null; // biến lưu tạm chuỗi cần tách
-				tb_dulieu.Invoke(new MethodInvoker(delegate { st = tb_dulieu.Text.ToString(); }));
+				tb_dulieu.Invoke(new MethodInvoker(delegate { st = tb_dulieu.Text; }));
 
 				// The local part allows letters, digits, _, - and dot. The domain is either a
 				// bracketed first three IPv4 octets or dot-terminated labels. It ends in 2 to 4
@@ -590,7 +590,7 @@ namespace Loc_Email
 
 				System.Collections.ArrayList alm = new System.Collections.ArrayList();
 				// The text is trimmed first, so whitespace-only input counts as no data.
-				int tsl = st.Trim().ToString().Length;
+				int tsl = st.Trim().Length;
 
 				if (tsl <= 0)
 				{
