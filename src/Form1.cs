@@ -871,8 +871,6 @@ namespace Loc_Email
 
 								tb_dulieu.Text = data.GetData(DataFormats.UnicodeText).ToString();
 
-								System.Drawing.Image image = (System.Drawing.Image)data.GetData(DataFormats.Bitmap);
-
 								oDoc.Close(ref oMissing, ref oMissing, ref oMissing);
 							}
 							catch (Exception err)
