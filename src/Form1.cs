@@ -588,7 +588,7 @@ namespace Loc_Email
 				// dua ket tach vao mang
 				MatchCollection m = regexer.Matches(st);
 
-				System.Collections.ArrayList alm = new System.Collections.ArrayList();
+				System.Collections.ArrayList listmatch = new System.Collections.ArrayList();
 				// The text is trimmed first, so whitespace-only input counts as no data.
 				int tsl = st.Trim().Length;
 
@@ -598,10 +598,10 @@ namespace Loc_Email
 				}
 				else if (tsl > 0)
 				{
-					foreach (Match ma in m) alm.Add(ma.ToString());
+					foreach (Match ma in m) listmatch.Add(ma.ToString());
 
-					System.Collections.ArrayList alm2 = new System.Collections.ArrayList();
-					int acount = alm.Count;
+					System.Collections.ArrayList listunique = new System.Collections.ArrayList();
+					int acount = listmatch.Count;
 					// Keeps an address only if it does not appear again later, so the last
 					// occurrence wins. Comparison is exact and case-sensitive. For example, [a, b,
 					// a] becomes [b, a].
@@ -610,20 +610,20 @@ namespace Loc_Email
 						bool flag = true;
 						for (int j = i + 1; j < acount; j++)
 						{
-							if (alm[i].ToString() == alm[j].ToString())
+							if (listmatch[i].ToString() == listmatch[j].ToString())
 							{
 								flag = false;
 							}
 						}
-						if (flag) alm2.Add(alm[i]);
+						if (flag) listunique.Add(listmatch[i]);
 					}
 					// The last match has no later entries, so it is always unique. The count guard
 					// avoids indexing an empty list when nothing matched.
-					if (acount > 0) alm2.Add(alm[acount - 1]);
+					if (acount > 0) listunique.Add(listmatch[acount - 1]);
 
 					//GET Email
 					System.Collections.ArrayList mail = new ArrayList();
-					foreach (string email in alm2)
+					foreach (string email in listunique)
 					{
 						if (email.ToLower().Contains("@"))
 						{
@@ -697,19 +697,19 @@ namespace Loc_Email
 					lb_phantram.Invoke(new MethodInvoker(delegate { lb_phantram.Text = "Hoàn thành!"; }));
 					if (radio_khac.Checked)
 					{
-						MessageBox.Show("Bạn đã nhập: " + alm.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số emails sau khi đã lọc: " + listkhac.Count + " emails", "Kết quả lọc");
+						MessageBox.Show("Bạn đã nhập: " + listmatch.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số emails sau khi đã lọc: " + listkhac.Count + " emails", "Kết quả lọc");
 					}
 					else if (radio_yahoo.Checked)
 					{
-						MessageBox.Show("Bạn đã nhập: " + alm.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số  YAHOO MAIL sau khi đã lọc: " + listyahoo.Count + " emails", "Kết quả lọc");
+						MessageBox.Show("Bạn đã nhập: " + listmatch.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số  YAHOO MAIL sau khi đã lọc: " + listyahoo.Count + " emails", "Kết quả lọc");
 					}
 					else if (radio_gmail.Checked)
 					{
-						MessageBox.Show("Bạn đã nhập: " + alm.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số GMAIL sau khi đã lọc: " + listgmail.Count + " emails", "Kết quả lọc");
+						MessageBox.Show("Bạn đã nhập: " + listmatch.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số GMAIL sau khi đã lọc: " + listgmail.Count + " emails", "Kết quả lọc");
 					}
 					else
 					{
-						MessageBox.Show("Bạn đã nhập: " + alm.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số emails sau khi đã lọc: " + listtong.Count + " emails", "Kết quả lọc");
+						MessageBox.Show("Bạn đã nhập: " + listmatch.Count + " emails" + "\n\nTổng số emails thực là: " + mail.Count + " emails" + "\n\nTổng số emails sau khi đã lọc: " + listtong.Count + " emails", "Kết quả lọc");
 					}
 				}
 			}
