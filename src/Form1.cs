@@ -523,14 +523,14 @@ namespace Loc_Email
 						}
 					}
 					{
-						Regex regex2 = new Regex("\n", RegexOptions.Multiline);
+						Regex newline = new Regex("\n", RegexOptions.Multiline);
 						{
-							MatchCollection m2 = regex2.Matches(tb_dulieu.Text);
+							MatchCollection newlines = newline.Matches(tb_dulieu.Text);
 
 							// Counting starts at one line plus one per newline. For example,
 							// "a\nb\n" gives 3, because a trailing newline adds an empty last
 							// line.
-							sodongdata = m2.Count + 1;
+							sodongdata = newlines.Count + 1;
 
 							MessageBox.Show("Dữ liệu có: " + sodongdata + " dòng");
 							lbx_ketqua.Items.Clear();
@@ -920,11 +920,11 @@ namespace Loc_Email
 
 					}
 					{
-						Regex regex2 = new Regex("\n", RegexOptions.Multiline);
+						Regex newline = new Regex("\n", RegexOptions.Multiline);
 						{
-							MatchCollection m2 = regex2.Matches(tb_dulieu.Text);
+							MatchCollection newlines = newline.Matches(tb_dulieu.Text);
 
-							sodongdata = m2.Count + 1;
+							sodongdata = newlines.Count + 1;
 
 							MessageBox.Show("Dữ liệu có: " + sodongdata + " dòng");
 						}
