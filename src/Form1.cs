@@ -756,9 +756,9 @@ namespace Loc_Email
 				if (saveFileDialog1.ShowDialog() == DialogResult.OK)
 				{
 					StreamWriter sw = new StreamWriter(saveFileDialog1.FileName);
-					foreach (string listout in lastlist)
+					foreach (string email in lastlist)
 					{
-						sw.WriteLine(listout);
+						sw.WriteLine(email);
 					}
 					sw.Close();
 					// This empties the last filtered list itself, so saving again without
